@@ -1,0 +1,23 @@
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging;
+using MonitorBalanca.Core.Utils;
+using MonitorBalanca.Infrastructure.AcbrLib;
+using System;
+
+namespace MonitorBalanca.Application.Extensions
+{
+    public static class ScaleReaderConfig
+    {
+        public static void AddScaleReader(this IServiceCollection services)
+        {
+            services.AddSingleton<Func<AcbrScaleReader>>(sp =>
+            {
+                return () =>
+                {
+                    var log = sp.GetRequiredService<ILogger<AcbrScaleReader>>();
+                    return new AcbrScaleReader();
+                };
+            });
+        }
+    }
+}
