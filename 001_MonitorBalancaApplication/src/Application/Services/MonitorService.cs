@@ -75,6 +75,7 @@ namespace MonitorBalanca.Application.Services
                         _logger.LogDebug("Reconfigurando balança {scaleId} ({scaleCode})", scale.UuId, scale.CodigoAssociacao);
                         var logAcbr = scope.ServiceProvider.GetRequiredService<ILogger<AcbrScaleReader>>();
                         var newReader = new AcbrScaleReader();
+                        newReader.SetConfiguration(scale.Configuration);
                         monitor.SetNewReader(newReader);
                         monitor.UpdateConfig(scale.Configuration, scale.Ativo);
                     

@@ -1,4 +1,4 @@
-using MonitorBalanca.Application.Interfaces.UseCases;
+using MonitorBalanca.Application.UseCases;
 using MonitorBalanca.Domain.Entities;
 using MonitorBalanca.Domain.Interfaces;
 using System;

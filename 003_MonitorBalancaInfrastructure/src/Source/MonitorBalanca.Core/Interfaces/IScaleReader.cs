@@ -1,0 +1,7 @@
+namespace MonitorBalanca.Core.Interfaces
+{
+    public interface IScaleReader
+    {
+        decimal? ReadWeight();
+    }
+}
