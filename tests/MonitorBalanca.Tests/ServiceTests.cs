@@ -1,0 +1,105 @@
+using System.Net;
+using System.Net.WebSockets;
+using System.Text;
+using System.Text.Json;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
+using MonitorBalanca.Core.DTOs;
+using MonitorBalanca.Domain.Interfaces;
+using Xunit;
+using static MonitorBalanca.Tests.Ambiente;
+
+namespace MonitorBalanca.Tests;
+
+// O Service como o Program o registra, com quatro balanças gravadas e os serviços em execução.
+public sealed class ServiceFixture : IAsyncLifetime
+{
+    internal Ambiente Ambiente { get; private set; } = null!;
+    internal string PortaBalApi { get; private set; } = "";
+
+    public async Task InitializeAsync()
+    {
+        // A API conhece só a BAL-API.
+        Ambiente = new Ambiente(MonitorBalanca.Service.Program.ConfigureServices,
+            (_, corpo) => new HttpResponseMessage(corpo.Contains("\"BAL-API\"") ? HttpStatusCode.OK : HttpStatusCode.NotFound));
+        PortaBalApi = Ambiente.Porta("12.5");
+        await Ambiente.Salvar(
+            Balanca("BAL-INATIVA", "C1", ativo: false, codEmpresa: 10),
+            Balanca("BAL-SEM-EMPRESA", "C2"),
+            Balanca("BAL-API", "C3", PortaBalApi, codEmpresa: 10),
+            Balanca("BAL-FORA-API", "C4", codEmpresa: 20));
+        foreach (var servico in Ambiente.Provider.GetServices<IHostedService>())
+            await servico.StartAsync(default);
+        await Esperar(() => Ambiente.Logs("WebSocket server started").Any());
+    }
+
+    public Task DisposeAsync() => Task.CompletedTask;
+}
+
+public class ServiceTests(ServiceFixture fixture) : IClassFixture<ServiceFixture>
+{
+    private readonly Ambiente _ambiente = fixture.Ambiente;
+    private readonly string _porta = fixture.PortaBalApi;
+
+    private static async Task<string> Enviar(ClientWebSocket socket, string mensagem)
+    {
+        await socket.SendAsync(Encoding.UTF8.GetBytes(mensagem), WebSocketMessageType.Text, true, default);
+        var buffer = new byte[4096];
+        var resultado = await socket.ReceiveAsync(buffer, default);
+        return Encoding.UTF8.GetString(buffer, 0, resultado.Count);
+    }
+
+    private static async Task<ClientWebSocket> Conectar(string id)
+    {
+        var socket = new ClientWebSocket();
+        await socket.ConnectAsync(new Uri($"ws://127.0.0.1:6003/ws/?id={id}"), default);
+        return socket;
+    }
+
+    [Fact]
+    public async Task WebSocket_RespondePingLerStatusEComandoDesconhecido()
+    {
+        using var socket = await Conectar("BAL-API");
+
+        Assert.Equal("pong", await Enviar(socket, "ping"));
+        Assert.Equal("{\"Identificador\":\"BAL-API\",\"Peso\":12.5}", await Enviar(socket, "ler"));
+        var status = JsonDocument.Parse(await Enviar(socket, "status")).RootElement;
+        Assert.Equal("status", status.GetProperty("type").GetString());
+        Assert.True(status.GetProperty("ativo").GetBoolean());
+        Assert.Equal(_porta, status.GetProperty("porta").GetString());
+        Assert.Equal("{\"type\":\"error\",\"message\":\"Comando desconhecido\"}", await Enviar(socket, "pesar"));
+
+        using var desconhecida = await Conectar("NAO-CADASTRADA");
+        var erro = JsonDocument.Parse(await Enviar(desconhecida, "status")).RootElement;
+        Assert.Equal("Balança não encontrada", erro.GetProperty("message").GetString());
+    }
+
+    [Fact]
+    public async Task PublicaOIpDoConfigIniDasBalancasAtivasComEmpresa_ERegistraSeAApiAceitou()
+    {
+        await Esperar(() => _ambiente.Logs("Falha ao atualizar o IP").Any() && _ambiente.Logs("atualizado com sucesso").Any());
+
+        var enviados = _ambiente.Api.Corpos.Select(c => JsonSerializer.Deserialize<IPConexaoRedeDTO>(c)!).ToList();
+        Assert.Equal(new[] { "BAL-API", "BAL-FORA-API" }, enviados.Select(e => e.Identificador).Distinct().Order());
+        Assert.All(enviados, e => Assert.Equal("127.0.0.9", e.IpConexaoRede));
+        Assert.Contains(enviados, e => e.Identificador == "BAL-FORA-API" && e.CodEmpresa == 20);
+    }
+
+    [Fact]
+    public async Task MonitorService_CriaUmLeitorPorBalancaEReconfiguraAAlterada()
+    {
+        await Esperar(() => _ambiente.Logs("Criando leitor").Count == 4);
+
+        using (var scope = _ambiente.Provider.CreateScope())
+        {
+            var repositorio = scope.ServiceProvider.GetRequiredService<IScaleRepository>();
+            var balanca = (await repositorio.GetByIdentificador("BAL-SEM-EMPRESA"))!;
+            balanca.Configuration.TaxaDeTransmissao = 19200;
+            await repositorio.Update(balanca);
+        }
+
+        await Esperar(() => _ambiente.Logs("Reconfigurando").Any());
+        Assert.Contains("(C2)", Assert.Single(_ambiente.Logs("Reconfigurando")));
+        Assert.Equal(4, _ambiente.Logs("Criando leitor").Count);
+    }
+}
