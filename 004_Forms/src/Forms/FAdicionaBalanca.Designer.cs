@@ -74,6 +74,7 @@ namespace MonitorBalanca.WinForms.Forms
             // 
             AutoScaleDimensions = new SizeF(7F, 15F);
             AutoScaleMode = AutoScaleMode.Font;
+            Font = new Font("Segoe UI", 9F);
             ClientSize = new Size(246, 126);
             Controls.Add(btnCancelar);
             Controls.Add(txtBoxCodigoAssociacao);

@@ -15,7 +15,7 @@ namespace MonitorBalanca.WinForms.Forms
         private readonly ILogger<FAdicionaBalanca> _logger;
         public FAdicionaBalanca(IServiceProvider serviceProvider, ILogger<FAdicionaBalanca> logger)
         {
-            this.Icon = new Icon("Resources\\Balanca_icone_azul.ico");
+            this.Icon = new Icon(Path.Combine("Resources", "Balanca_icone_azul.ico"));
 
             InitializeComponent();
             _serviceProvider = serviceProvider;

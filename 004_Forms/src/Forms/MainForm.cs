@@ -13,6 +13,7 @@ namespace MonitorBalanca.WinForms
         [STAThread]
         static void Main()
         {
+            AppDomain.CurrentDomain.AssemblyResolve += (_, e) => new System.Reflection.AssemblyName(e.Name).Name == "System.Threading.Tasks.Extensions" ? typeof(object).Assembly : null;
             Core.Utils.Logging.LoggingConfig.AddSerilogConfiguration("monitorbalanca_interface");
 
             var env = Environment.GetEnvironmentVariable("DOTNET_ENVIRONMENT") ?? "Production";

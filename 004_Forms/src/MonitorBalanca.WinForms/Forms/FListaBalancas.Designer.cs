@@ -97,6 +97,7 @@ namespace MonitorBalanca.WinForms.Forms
             // 
             AutoScaleDimensions = new SizeF(7F, 15F);
             AutoScaleMode = AutoScaleMode.Font;
+            Font = new Font("Segoe UI", 9F);
             ClientSize = new Size(800, 450);
             Controls.Add(btnAtivar);
             Controls.Add(label1);

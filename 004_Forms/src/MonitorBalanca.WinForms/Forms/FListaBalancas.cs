@@ -32,7 +32,7 @@ namespace MonitorBalanca.WinForms.Forms
 
         public FListaBalancas(IServiceProvider serviceProvider)
         {
-            Icon = new Icon("Resources\\Balanca_icone_azul.ico");
+            Icon = new Icon(Path.Combine("Resources", "Balanca_icone_azul.ico"));
             InitializeComponent();
             btnEditarBalanca.Enabled = false;
 
@@ -76,7 +76,7 @@ namespace MonitorBalanca.WinForms.Forms
 
             balancas.ForEach(balanca =>
             {
-                var ativo = balanca.Ativo.Contains("Sim", StringComparison.OrdinalIgnoreCase);
+                var ativo = balanca.Ativo.IndexOf("Sim", StringComparison.OrdinalIgnoreCase) >= 0;
 
                 var item = new ListViewItem(balanca.Identificador);
                 item.SubItems.Add(balanca.CodigoAssociacao);
@@ -93,7 +93,7 @@ namespace MonitorBalanca.WinForms.Forms
 
             foreach (ListViewItem item in listViewBalanca.Items)
             {
-                item.SubItems[3].ForeColor = item.SubItems[3].Text.Contains("Sim", StringComparison.OrdinalIgnoreCase)
+                item.SubItems[3].ForeColor = item.SubItems[3].Text.IndexOf("Sim", StringComparison.OrdinalIgnoreCase) >= 0
                     ? Color.Green
                     : Color.Gray;
             }
