@@ -33,7 +33,8 @@ public sealed class ServiceFixture : IAsyncLifetime
         await Esperar(() => Ambiente.Logs("WebSocket server started").Any());
     }
 
-    public Task DisposeAsync() => Task.CompletedTask;
+    // Encerra os laços do Service antes que outros testes troquem a pasta compartilhada.
+    public Task DisposeAsync() => Ambiente.Provider.DisposeAsync().AsTask();
 }
 
 public class ServiceTests(ServiceFixture fixture) : IClassFixture<ServiceFixture>
