@@ -1,10 +1,13 @@
 using System.Net;
+using System.Net.Sockets;
 using System.Net.WebSockets;
 using System.Text;
 using System.Text.Json;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Data.Sqlite;
 using Microsoft.Extensions.Hosting;
 using MonitorBalanca.Core.DTOs;
+using MonitorBalanca.Core.Utils;
 using MonitorBalanca.Domain.Interfaces;
 using Xunit;
 using static MonitorBalanca.Tests.Ambiente;
@@ -42,19 +45,38 @@ public class ServiceTests(ServiceFixture fixture) : IClassFixture<ServiceFixture
     private readonly Ambiente _ambiente = fixture.Ambiente;
     private readonly string _porta = fixture.PortaBalApi;
 
+    private static CancellationToken Prazo => new CancellationTokenSource(TimeSpan.FromSeconds(10)).Token;
+
     private static async Task<string> Enviar(ClientWebSocket socket, string mensagem)
     {
         await socket.SendAsync(Encoding.UTF8.GetBytes(mensagem), WebSocketMessageType.Text, true, default);
         var buffer = new byte[4096];
-        var resultado = await socket.ReceiveAsync(buffer, default);
+        var resultado = await socket.ReceiveAsync(buffer, Prazo);
         return Encoding.UTF8.GetString(buffer, 0, resultado.Count);
     }
 
     private static async Task<ClientWebSocket> Conectar(string id)
     {
         var socket = new ClientWebSocket();
-        await socket.ConnectAsync(new Uri($"ws://127.0.0.1:6003/ws/?id={id}"), default);
+        await socket.ConnectAsync(new Uri($"ws://127.0.0.1:6003/ws/?id={id}"), Prazo);
         return socket;
+    }
+
+    // Tira a tabela do banco até que o laço registre o erro; depois a devolve.
+    private async Task FalharOBanco(string erro)
+    {
+        var antes = _ambiente.Logs(erro).Count;
+        await Sql("ALTER TABLE Scales RENAME TO Scales_fora");
+        await Esperar(() => _ambiente.Logs(erro).Count > antes);
+        await Sql("ALTER TABLE Scales_fora RENAME TO Scales");
+    }
+
+    private static async Task Sql(string comando)
+    {
+        using var conexao = new SqliteConnection($"Data Source={Path.Combine(SharedPaths.SharedFolderPath, "balanca.db")}");
+        conexao.Open();
+        using var sql = new SqliteCommand(comando, conexao);
+        await sql.ExecuteNonQueryAsync();
     }
 
     [Fact]
@@ -69,16 +91,39 @@ public class ServiceTests(ServiceFixture fixture) : IClassFixture<ServiceFixture
         Assert.True(status.GetProperty("ativo").GetBoolean());
         Assert.Equal(_porta, status.GetProperty("porta").GetString());
         Assert.Equal("{\"type\":\"error\",\"message\":\"Comando desconhecido\"}", await Enviar(socket, "pesar"));
+    }
 
-        using var desconhecida = await Conectar("NAO-CADASTRADA");
-        var erro = JsonDocument.Parse(await Enviar(desconhecida, "status")).RootElement;
-        Assert.Equal("Balança não encontrada", erro.GetProperty("message").GetString());
+    [Fact]
+    public async Task WebSocket_RecusaBalancaDesconhecidaOuInativa_EUmHandshakeInvalidoNaoParaOServidor()
+    {
+        foreach (var id in new[] { "NAO-CADASTRADA", "BAL-INATIVA" })
+        {
+            using var recusada = await Conectar(id);
+            var resultado = await recusada.ReceiveAsync(new byte[256], Prazo);
+            Assert.Equal(WebSocketMessageType.Close, resultado.MessageType);
+            Assert.Equal(WebSocketCloseStatus.PolicyViolation, resultado.CloseStatus);
+        }
+
+        using (var tcp = new TcpClient("127.0.0.1", 6003))
+        {
+            await tcp.GetStream().WriteAsync(Encoding.ASCII.GetBytes(
+                "GET /ws/?id=BAL-API HTTP/1.1\r\nHost: 127.0.0.1\r\nConnection: Upgrade\r\nUpgrade: websocket\r\n\r\n"));
+            await Esperar(() => _ambiente.Logs("Erro ao aceitar").Any());
+        }
+
+        using var socket = await Conectar("BAL-API");
+        Assert.Equal("pong", await Enviar(socket, "ping"));
     }
 
     [Fact]
     public async Task PublicaOIpDoConfigIniDasBalancasAtivasComEmpresa_ERegistraSeAApiAceitou()
     {
         await Esperar(() => _ambiente.Logs("Falha ao atualizar o IP").Any() && _ambiente.Logs("atualizado com sucesso").Any());
+
+        // Uma falha do banco não encerra o envio periódico.
+        await FalharOBanco("Erro ao enviar o IP");
+        var enviadosAntes = _ambiente.Logs("atualizado com sucesso").Count;
+        await Esperar(() => _ambiente.Logs("atualizado com sucesso").Count > enviadosAntes);
 
         var enviados = _ambiente.Api.Corpos.Select(c => JsonSerializer.Deserialize<IPConexaoRedeDTO>(c)!).ToList();
         Assert.Equal(new[] { "BAL-API", "BAL-FORA-API" }, enviados.Select(e => e.Identificador).Distinct().Order());
@@ -90,6 +135,8 @@ public class ServiceTests(ServiceFixture fixture) : IClassFixture<ServiceFixture
     public async Task MonitorService_CriaUmLeitorPorBalancaEReconfiguraAAlterada()
     {
         await Esperar(() => _ambiente.Logs("Criando leitor").Count == 4);
+        // Uma falha do banco não encerra o monitoramento.
+        await FalharOBanco("Erro ao verificar alterações");
 
         using (var scope = _ambiente.Provider.CreateScope())
         {

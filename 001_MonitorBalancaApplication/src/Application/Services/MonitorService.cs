@@ -51,41 +51,48 @@ namespace MonitorBalanca.Application.Services
         {
             while (!token.IsCancellationRequested)
             {
-                using var scope = _scopeFactory.CreateScope();
-                var repo = scope.ServiceProvider.GetRequiredService<IScaleRepository>();
-
-                var updatedScales = await repo.GetUpdatedScales(_lastKnownUpdate);
-                foreach (var scale in updatedScales)
+                try
                 {
-                    if (!_monitors.TryGetValue(scale.UuId, out var monitor))
-                    {
-                        // Novo monitor
-                        var reader = new AcbrScaleReader();
-                        reader.SetConfiguration(scale.Configuration);
+                    using var scope = _scopeFactory.CreateScope();
+                    var repo = scope.ServiceProvider.GetRequiredService<IScaleRepository>();
 
-                        _monitors[scale.UuId] = new ScaleMonitor(scale, reader);
+                    var updatedScales = await repo.GetUpdatedScales(_lastKnownUpdate);
+                    foreach (var scale in updatedScales)
+                    {
+                        if (!_monitors.TryGetValue(scale.UuId, out var monitor))
+                        {
+                            // Novo monitor
+                            var reader = new AcbrScaleReader();
+                            reader.SetConfiguration(scale.Configuration);
+
+                            _monitors[scale.UuId] = new ScaleMonitor(scale, reader);
                        
-                        _scaleReaders[scale.UuId] = reader;
+                            _scaleReaders[scale.UuId] = reader;
 
-                        _logger.LogDebug("Criando leitor de balança para {scaleId} ({scaleCode})", scale.UuId, scale.CodigoAssociacao);
+                            _logger.LogDebug("Criando leitor de balança para {scaleId} ({scaleCode})", scale.UuId, scale.CodigoAssociacao);
 
-                    }
-                    else if (monitor.HasConfigChanged(scale.Configuration, scale.Ativo))
-                    {
-                        _logger.LogDebug("Reconfigurando balança {scaleId} ({scaleCode})", scale.UuId, scale.CodigoAssociacao);
-                        var logAcbr = scope.ServiceProvider.GetRequiredService<ILogger<AcbrScaleReader>>();
-                        var newReader = new AcbrScaleReader();
-                        newReader.SetConfiguration(scale.Configuration);
-                        monitor.SetNewReader(newReader);
-                        monitor.UpdateConfig(scale.Configuration, scale.Ativo);
+                        }
+                        else if (monitor.HasConfigChanged(scale.Configuration, scale.Ativo))
+                        {
+                            _logger.LogDebug("Reconfigurando balança {scaleId} ({scaleCode})", scale.UuId, scale.CodigoAssociacao);
+                            var logAcbr = scope.ServiceProvider.GetRequiredService<ILogger<AcbrScaleReader>>();
+                            var newReader = new AcbrScaleReader();
+                            newReader.SetConfiguration(scale.Configuration);
+                            monitor.SetNewReader(newReader);
+                            monitor.UpdateConfig(scale.Configuration, scale.Ativo);
                     
+                        }
+                    }
+
+                    if (updatedScales.Count > 0)
+                    {
+                        _lastKnownUpdate = updatedScales
+                           .Max(s => s.LastModified);
                     }
                 }
-
-                if (updatedScales.Count > 0)
+                catch (Exception ex)
                 {
-                    _lastKnownUpdate = updatedScales
-                       .Max(s => s.LastModified);
+                    _logger.LogError(ex, "Erro ao verificar alterações das balanças.");
                 }
                         
                 await Task.Delay(5000, token);

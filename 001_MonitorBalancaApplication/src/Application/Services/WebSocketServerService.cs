@@ -81,44 +81,59 @@ namespace MonitorBalanca.Application.Services
             {
                 var context = await _listener.GetContextAsync();
 
-                if (!context.Request.IsWebSocketRequest)
+                try
                 {
-                    context.Response.StatusCode = 400;
-                    context.Response.Close();
-                    continue;
+                    if (!context.Request.IsWebSocketRequest)
+                    {
+                        context.Response.StatusCode = 400;
+                        context.Response.Close();
+                        continue;
+                    }
+
+                    var wsContext = await context.AcceptWebSocketAsync(null);
+                    var socket = wsContext.WebSocket;               
+
+                    string? query = context?.Request.Url?.Query;
+                    if (string.IsNullOrEmpty(query))
+                    {
+                        _logger.LogWarning("WebSocket connection without query string");
+                        continue;
+                    }
+
+                    var nameValues = HttpUtility.ParseQueryString(query);
+                    string? identificador = nameValues.Get("id");
+                    if (string.IsNullOrEmpty(identificador))
+                    {
+                        _logger.LogWarning("WebSocket connection without identifier");
+                        continue;
+                    }
+
+                    if (!IsIdentificadorValid(identificador))
+                    {
+                        _logger.LogWarning("WebSocket connection with invalid identifier {identificador}", identificador);
+                        await socket.CloseOutputAsync(WebSocketCloseStatus.PolicyViolation, "Balança não encontrada ou inativa", cancellationToken);
+                        socket.Dispose();
+                        continue;
+                    }
+
+                    // Adiciona a conexão ao dicionário de conexões
+                    _connections.AddOrUpdate(identificador, new List<WebSocket> { socket }, (_, list) =>
+                    {
+                        _logger.LogInformation("Adicionando novo socket {identificador}", identificador);
+
+                        list.Add(socket);
+
+                        return list;
+                    });
+
+                    _logger.LogInformation("Cliente conectado: {identificador}", identificador);
+
+                    HandleWebSocketConnection(socket, identificador, cancellationToken);
                 }
-
-                var wsContext = await context.AcceptWebSocketAsync(null);
-                var socket = wsContext.WebSocket;               
-
-                string? query = context?.Request.Url?.Query;
-                if (string.IsNullOrEmpty(query))
+                catch (Exception ex)
                 {
-                    _logger.LogWarning("WebSocket connection without query string");
-                    continue;
+                    _logger.LogError(ex, "Erro ao aceitar conexão WebSocket");
                 }
-
-                var nameValues = HttpUtility.ParseQueryString(query);
-                string? identificador = nameValues.Get("id");
-                if (string.IsNullOrEmpty(identificador))
-                {
-                    _logger.LogWarning("WebSocket connection without identifier");
-                    continue;
-                }
-
-                // Adiciona a conexão ao dicionário de conexões
-                _connections.AddOrUpdate(identificador, new List<WebSocket> { socket }, (_, list) =>
-                {
-                    _logger.LogInformation("Adicionando novo socket {identificador}", identificador);
-
-                    list.Add(socket);
-
-                    return list;
-                });
-
-                _logger.LogInformation("Cliente conectado: {identificador}", identificador);
-
-                HandleWebSocketConnection(socket, identificador, cancellationToken);
             }
         }
 
@@ -302,31 +317,38 @@ namespace MonitorBalanca.Application.Services
         {
             while (!cancellationToken.IsCancellationRequested)
             {
-                // Cria um escopo para obter serviços
-                using var scope = _scopeFactory.CreateScope();
-                var repo = scope.ServiceProvider.GetRequiredService<IScaleRepository>();                
-
-                var scales = await repo.GetAll();
-
-                var scalesDatas = scales?
-                                    .Where(s => s.Ativo)
-                                    .Where(s => !string.IsNullOrEmpty(s.Identificador))
-                                    .Where(s => s.CodEmpresa > 0)
-                                    .Select(s => new { s.Identificador, s.CodEmpresa })
-                                    .ToList() ?? new();
-
-                // Envia o IP para cada balança ativa
-                // with identificador and empresa code as data
-                foreach (var scale in scalesDatas)
+                try
                 {
-                    IPConexaoRedeDTO redeDTO = new()
-                    {
-                        IpConexaoRede = _ip,
-                        Identificador = scale.Identificador,
-                        CodEmpresa = scale.CodEmpresa
-                    };
+                    // Cria um escopo para obter serviços
+                    using var scope = _scopeFactory.CreateScope();
+                    var repo = scope.ServiceProvider.GetRequiredService<IScaleRepository>();                
 
-                    await SendIpConexaoRedeAsync(redeDTO);
+                    var scales = await repo.GetAll();
+
+                    var scalesDatas = scales?
+                                        .Where(s => s.Ativo)
+                                        .Where(s => !string.IsNullOrEmpty(s.Identificador))
+                                        .Where(s => s.CodEmpresa > 0)
+                                        .Select(s => new { s.Identificador, s.CodEmpresa })
+                                        .ToList() ?? new();
+
+                    // Envia o IP para cada balança ativa
+                    // with identificador and empresa code as data
+                    foreach (var scale in scalesDatas)
+                    {
+                        IPConexaoRedeDTO redeDTO = new()
+                        {
+                            IpConexaoRede = _ip,
+                            Identificador = scale.Identificador,
+                            CodEmpresa = scale.CodEmpresa
+                        };
+
+                        await SendIpConexaoRedeAsync(redeDTO);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    _logger.LogError(ex, "Erro ao enviar o IP de conexão de rede.");
                 }
 
 

@@ -64,19 +64,19 @@ namespace MonitorBalanca.Infrastructure.Api
         public async Task<T?> PostAsync<T>(string url, object data)
         {
             string? response = await SendRequestAsync(HttpMethod.Post, url, data);
-            return DeserializeResponse<T>(response ?? string.Empty);
+            return DeserializeResponse<T>(Payload(response));
         }
 
         public async Task<T?> PutAsync<T>(string url, object data)
         {
             string? response = await SendRequestAsync(HttpMethod.Put, url, data);
-            return DeserializeResponse<T>(response ?? string.Empty);
+            return DeserializeResponse<T>(Payload(response));
         }
 
         public async Task<T?> DeleteAsync<T>(string url)
         {
             string? response = await SendRequestAsync(HttpMethod.Delete, url);
-            return DeserializeResponse<T>(response ?? string.Empty);
+            return DeserializeResponse<T>(Payload(response));
         }
 
         private async Task<string?> SendRequestAsync(HttpMethod method, string url, object? data = null)
@@ -144,7 +144,7 @@ namespace MonitorBalanca.Infrastructure.Api
                 response.EnsureSuccessStatusCode();
 
                 var contentDisp = response.Content.Headers.ContentDisposition;
-                var fileName = contentDisp?.FileName ?? Path.GetFileName(url);
+                var fileName = contentDisp?.FileName ?? Path.GetFileName(url.Split('?')[0]);
                 var extension = Path.GetExtension(fileName);
 
                 var uniqueFileName = $"{Guid.NewGuid().ToString("N").Substring(0, 8)}{extension}";
@@ -196,6 +196,11 @@ namespace MonitorBalanca.Infrastructure.Api
             {
                 response?.Dispose();
             }
+        }
+
+        private static string Payload(string? response)
+        {
+            return response is null ? string.Empty : JsonSerializer.Deserialize<ApiRequest>(response)?.Payload ?? string.Empty;
         }
 
         private T? DeserializeResponse<T>(string content)
