@@ -3,12 +3,12 @@ using System.Net.Sockets;
 using System.Net.WebSockets;
 using System.Text;
 using System.Text.Json;
+using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Data.Sqlite;
 using Microsoft.Extensions.Hosting;
 using MonitorBalanca.Core.DTOs;
-using MonitorBalanca.Core.Utils;
 using MonitorBalanca.Domain.Interfaces;
+using MonitorBalanca.Infrastructure.Persistence;
 using Xunit;
 using static MonitorBalanca.Tests.Ambiente;
 
@@ -71,12 +71,10 @@ public class ServiceTests(ServiceFixture fixture) : IClassFixture<ServiceFixture
         await Sql("ALTER TABLE Scales_fora RENAME TO Scales");
     }
 
-    private static async Task Sql(string comando)
+    private async Task Sql(string comando)
     {
-        using var conexao = new SqliteConnection($"Data Source={Path.Combine(SharedPaths.SharedFolderPath, "balanca.db")}");
-        conexao.Open();
-        using var sql = new SqliteCommand(comando, conexao);
-        await sql.ExecuteNonQueryAsync();
+        using var scope = _ambiente.Provider.CreateScope();
+        await scope.ServiceProvider.GetRequiredService<AppDbContext>().Database.ExecuteSqlRawAsync(comando);
     }
 
     [Fact]
