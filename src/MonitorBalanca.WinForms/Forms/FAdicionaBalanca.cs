@@ -36,7 +36,7 @@ namespace MonitorBalanca.WinForms.Forms
                 return;
             }
 
-            var response = await SendAssocitedCode(useCase, code);
+            var response = await SendAssociatedCode(useCase, code);
 
             if (response == null)
             {
@@ -49,7 +49,7 @@ namespace MonitorBalanca.WinForms.Forms
 
         }
 
-        private async Task<MonitorBalanca.Application.DTOs.ScaleMessageDTO> SendAssocitedCode(IGerenciarBalancaUseCase useCase, string code)
+        private async Task<MonitorBalanca.Application.DTOs.ScaleMessageDTO> SendAssociatedCode(IGerenciarBalancaUseCase useCase, string code)
         {
             MonitorBalanca.Application.DTOs.ScaleMessageDTO? balanca = null;
             try

@@ -37,8 +37,8 @@ namespace MonitorBalanca.WinForms.Forms
             PreencherEnum<ModeloBalanca>(cmbModelo, config.Modelo);
             PreencherValores(cmbTaxaDeTransmissao, config.TaxaDeTransmissao, 1200, 2400, 4800, 9600, 19200, 38400, 57600, 115200);
             PreencherEnum<Paridade>(cmbParidade, config.Paridade);
-            PreencherEnum<BitsParada>(cmbBitsParada, config.BitParada);
-            PreencherValores(cmbBitsDeDados, config.BitdeDados, 5, 6, 7, 8);
+            PreencherEnum<BitsParada>(cmbBitsParada, config.BitsParada);
+            PreencherValores(cmbBitsDeDados, config.BitsDeDados, 5, 6, 7, 8);
             PreencherEnum<ControleDeFluxo>(cmbControleDeFluxo, config.ControleDeFluxo);
             txtPortaSerial.Text = config.PortaSerial;
         }

@@ -52,7 +52,7 @@ namespace MonitorBalanca.WinForms.Forms
             listViewBalanca.UseCompatibleStateImageBehavior = false;
             listViewBalanca.ColumnWidthChanging += listViewBalanca_ColumnWidthChanging;
             listViewBalanca.SelectedIndexChanged += listViewBalanca_SelectedIndexChanged;
-            listViewBalanca.MouseDoubleClick += listViewBalanca_MouseDoubleClickAsync;
+            listViewBalanca.MouseDoubleClick += listViewBalanca_MouseDoubleClick;
             // 
             // btnAdicionarBalanca
             // 

@@ -102,8 +102,8 @@ namespace MonitorBalanca.WinForms.Forms
         private static async Task<List<BalancaViewModel>> GetListaBalancas(IServiceProvider serviceProvider)
         {
             await using var asyncScope = serviceProvider.CreateAsyncScope();
-            var realService = asyncScope.ServiceProvider.GetRequiredService<IGerenciarBalancaUseCase>();
-            var balancas = await realService.ListarBalancas();
+            var useCase = asyncScope.ServiceProvider.GetRequiredService<IGerenciarBalancaUseCase>();
+            var balancas = await useCase.ListarBalancas();
             return balancas?.Select(ScaleMappings.MapScale2BalancaViewModel).ToList()
                 ?? new List<BalancaViewModel>();
         }
@@ -153,8 +153,8 @@ namespace MonitorBalanca.WinForms.Forms
         private async Task EditarBalanca(string codigoAssociacao)
         {
             await using var asyncScope = _serviceProvider.CreateAsyncScope();
-            var realService = asyncScope.ServiceProvider.GetRequiredService<IGerenciarBalancaUseCase>();
-            var balanca = await realService.ObterBalancaPeloCodigoAssociacao(codigoAssociacao);
+            var useCase = asyncScope.ServiceProvider.GetRequiredService<IGerenciarBalancaUseCase>();
+            var balanca = await useCase.ObterBalancaPeloCodigoAssociacao(codigoAssociacao);
 
             if (balanca == null)
             {
@@ -168,7 +168,7 @@ namespace MonitorBalanca.WinForms.Forms
             await RefreshListView();
         }
 
-        private void listViewBalanca_MouseDoubleClickAsync(object? sender, MouseEventArgs e)
+        private void listViewBalanca_MouseDoubleClick(object? sender, MouseEventArgs e)
         {
             btnEditarBalanca_Click(sender, e);
         }
@@ -208,8 +208,8 @@ namespace MonitorBalanca.WinForms.Forms
             try
             {
                 await using var asyncScope = _serviceProvider.CreateAsyncScope();
-                var realService = asyncScope.ServiceProvider.GetRequiredService<IGerenciarBalancaUseCase>();
-                sucesso = await realService.ToggleActiveScaleAsync(codigoAssociacao);
+                var useCase = asyncScope.ServiceProvider.GetRequiredService<IGerenciarBalancaUseCase>();
+                sucesso = await useCase.ToggleActiveScaleAsync(codigoAssociacao);
                 if (!sucesso)
                 {
                     System.Windows.Forms.MessageBox.Show("Falha ao salvar a balança. Verifique os dados e tente novamente.", "Erro", MessageBoxButtons.OK, MessageBoxIcon.Error);

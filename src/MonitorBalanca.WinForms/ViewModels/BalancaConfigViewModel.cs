@@ -10,7 +10,7 @@ public class BalancaConfigViewModel
     public string Descricao { get; set; } = string.Empty;
     public string CodigoAssociacao { get; set; } = string.Empty;
     public DateTime Created_At { get; set; }
-    public DateTime Update_At { get; set; }
+    public DateTime Updated_At { get; set; }
     public ConfigViewModel? ConfigViewModel { get; set; }
     public static BalancaConfigViewModel MapScaleDto2BalancaConfigViewModel(ScaleMessageDTO scale)
     {
@@ -29,8 +29,8 @@ public class ConfigViewModel
     public int? TaxaDeTransmissao { get; set; }
     public int? Paridade { get; set; }
     public int? ControleDeFluxo { get; set; }
-    public int? BitParada { get; set; }
-    public int? BitdeDados { get; set; }
+    public int? BitsParada { get; set; }
+    public int? BitsDeDados { get; set; }
     public string PortaSerial { get; set; } = "";
 
     public static ConfigViewModel MapScaleConfiguration2ConfigViewModel(Core.Entities.ScaleConfiguration scaleConfiguration)
@@ -41,8 +41,8 @@ public class ConfigViewModel
             TaxaDeTransmissao = (int)scaleConfiguration.TaxaDeTransmissao,
             Paridade = (int)scaleConfiguration.Paridade,
             ControleDeFluxo = (int)scaleConfiguration.ControleDeFluxo,
-            BitParada = (int)scaleConfiguration.BitsParada,
-            BitdeDados = (int)scaleConfiguration.BitsDeDados,
+            BitsParada = (int)scaleConfiguration.BitsParada,
+            BitsDeDados = (int)scaleConfiguration.BitsDeDados,
             PortaSerial = scaleConfiguration.PortaSerial
         };
     }
