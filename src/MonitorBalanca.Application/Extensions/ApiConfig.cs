@@ -18,11 +18,11 @@ namespace MonitorBalanca.Application.Extensions
 
             services.AddSingleton<IOptions<ApiOptions>>(sp =>
             {
-                var settings = sp.GetRequiredService<MonitorBalanca.Core.Entities.ApiSettings>();
+                var settings = sp.GetRequiredService<ApiSettings>();
                 var fileLoader = sp.GetRequiredService<FileConfigLoader>();
                 var builder = new ApiOptionsBuilder(settings, fileLoader);
                 var opt = builder.Build();
-                return Microsoft.Extensions.Options.Options.Create(opt);
+                return Options.Create(opt);
             });
 
             services.AddHttpClient<IApiBalanca, ApiBalanca>(

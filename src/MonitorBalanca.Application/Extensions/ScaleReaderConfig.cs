@@ -1,5 +1,4 @@
 using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Extensions.Logging;
 using MonitorBalanca.Core.Utils;
 using MonitorBalanca.Infrastructure.AcbrLib;
 using System;
@@ -14,7 +13,6 @@ namespace MonitorBalanca.Application.Extensions
             {
                 return () =>
                 {
-                    var log = sp.GetRequiredService<ILogger<AcbrScaleReader>>();
                     return new AcbrScaleReader();
                 };
             });

@@ -75,7 +75,6 @@ namespace MonitorBalanca.Application.Services
                         else if (monitor.HasConfigChanged(scale.Configuration, scale.Ativo))
                         {
                             _logger.LogDebug("Reconfigurando balança {scaleId} ({scaleCode})", scale.UuId, scale.CodigoAssociacao);
-                            var logAcbr = scope.ServiceProvider.GetRequiredService<ILogger<AcbrScaleReader>>();
                             var newReader = new AcbrScaleReader();
                             newReader.SetConfiguration(scale.Configuration);
                             monitor.SetNewReader(newReader);

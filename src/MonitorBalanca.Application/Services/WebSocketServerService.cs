@@ -5,7 +5,9 @@ using Microsoft.Extensions.Options;
 using MonitorBalanca.Core.DTOs;
 using MonitorBalanca.Core.Entities;
 using MonitorBalanca.Core.Interfaces;
+using MonitorBalanca.Domain.Entities;
 using MonitorBalanca.Domain.Interfaces;
+using MonitorBalanca.Infrastructure.AcbrLib;
 using System.Collections.Concurrent;
 using System.Net;
 using System.Net.Sockets;
@@ -34,7 +36,7 @@ namespace MonitorBalanca.Application.Services
 
             _ip = GetIpFromOptions(options);
 
-            _url = $"http://+:6003/ws/";
+            _url = "http://+:6003/ws/";
             _listener.Prefixes.Add(_url);
         }
 
@@ -260,13 +262,13 @@ namespace MonitorBalanca.Application.Services
             using var scope = _scopeFactory.CreateScope();
             var repo = scope.ServiceProvider.GetRequiredService<IScaleRepository>();
 
-            Domain.Entities.Scale? scale = await repo.GetByIdentificador(identificador);
+            Scale? scale = await repo.GetByIdentificador(identificador);
             if (scale == null)
             {
                 _logger.LogWarning("No scale found with identifier {identificador}", identificador);
                 return null;
             }
-            using (var reader = new Infrastructure.AcbrLib.AcbrScaleReader())
+            using (var reader = new AcbrScaleReader())
             {
                 reader.SetConfiguration(scale.Configuration);
                 reader.Ativar();

@@ -113,7 +113,7 @@ namespace MonitorBalanca.Application.UseCases
 
         public async Task<decimal?> TestarConexaoAsync(Scale scale)
         {
-            using (MonitorBalanca.Infrastructure.AcbrLib.AcbrScaleReader reader = new MonitorBalanca.Infrastructure.AcbrLib.AcbrScaleReader())
+            using (AcbrScaleReader reader = new AcbrScaleReader())
             {
                 reader.SetConfiguration(scale.Configuration);
                 reader.Ativar();

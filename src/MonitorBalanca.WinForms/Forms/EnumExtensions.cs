@@ -6,7 +6,7 @@ namespace MonitorBalanca.WinForms.Forms
 {
     public static class EnumExtensions
     {
-        public static string GetDisplayName(this System.Enum enumValue)
+        public static string GetDisplayName(this Enum enumValue)
         {
             return enumValue.GetType()
                 .GetMember(enumValue.ToString())

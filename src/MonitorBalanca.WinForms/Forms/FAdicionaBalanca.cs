@@ -1,3 +1,4 @@
+using MonitorBalanca.Application.DTOs;
 using MonitorBalanca.Application.UseCases;
 using MonitorBalanca.Domain.Entities;
 using MonitorBalanca.Infrastructure.Api;
@@ -49,9 +50,9 @@ namespace MonitorBalanca.WinForms.Forms
 
         }
 
-        private async Task<MonitorBalanca.Application.DTOs.ScaleMessageDTO> SendAssociatedCode(IGerenciarBalancaUseCase useCase, string code)
+        private async Task<ScaleMessageDTO> SendAssociatedCode(IGerenciarBalancaUseCase useCase, string code)
         {
-            MonitorBalanca.Application.DTOs.ScaleMessageDTO? balanca = null;
+            ScaleMessageDTO? balanca = null;
             try
             {
                 balanca = await useCase.AssociarBalanca(code);

@@ -1,4 +1,5 @@
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging;
 
 using MonitorBalanca.Application.UseCases;
 using MonitorBalanca.Domain.Entities;
@@ -7,6 +8,7 @@ using MonitorBalanca.WinForms.ViewModels;
 
 using System;
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
 using System.Drawing;
 using System.Linq;
 using System.Threading.Tasks;
@@ -16,13 +18,13 @@ namespace MonitorBalanca.WinForms.Forms
 {
     public enum EstadoBalanca
     {
-        [System.ComponentModel.DataAnnotations.Display(Name = "Desativado")]
+        [Display(Name = "Desativado")]
         desativado,
 
-        [System.ComponentModel.DataAnnotations.Display(Name = "Ativo")]
+        [Display(Name = "Ativo")]
         ativo,
 
-        [System.ComponentModel.DataAnnotations.Display(Name = "Não Configurado")]
+        [Display(Name = "Não Configurado")]
         naoConfigurado
     }
 
@@ -34,7 +36,6 @@ namespace MonitorBalanca.WinForms.Forms
         {
             Icon = new Icon(Path.Combine("Resources", "Balanca_icone_azul.ico"));
             InitializeComponent();
-            btnEditarBalanca.Enabled = false;
 
             _serviceProvider = serviceProvider;
             ConfigureListView();
@@ -45,9 +46,9 @@ namespace MonitorBalanca.WinForms.Forms
                 var items = GetListaBalancas(serviceProvider);
                 PopulateListViewBalanca(items.Result);
             }
-            catch (Exception _)
+            catch (Exception)
             {
-                System.Windows.Forms.MessageBox.Show(
+                MessageBox.Show(
                 "Não foi possível iniciar a aplicação Monitor Balaça" +
                 "Arquivo \"config.ini\" não encontrado." + Environment.NewLine,
                 "Erro Fatal",
@@ -123,7 +124,7 @@ namespace MonitorBalanca.WinForms.Forms
 
         private void btnAdicionarBalanca_Click(object? sender, EventArgs e)
         {
-            var logger = _serviceProvider.GetRequiredService<Microsoft.Extensions.Logging.ILogger<FAdicionaBalanca>>();
+            var logger = _serviceProvider.GetRequiredService<ILogger<FAdicionaBalanca>>();
 
             var formAdicionaBalanca = new FAdicionaBalanca(_serviceProvider, logger);
             formAdicionaBalanca.OnScaleReady += (scale) =>
@@ -143,7 +144,7 @@ namespace MonitorBalanca.WinForms.Forms
 
             if (string.IsNullOrWhiteSpace(codigoAssociacao))
             {
-                System.Windows.Forms.MessageBox.Show("Selecione uma balança para editar.", "Aviso", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                MessageBox.Show("Selecione uma balança para editar.", "Aviso", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
 
@@ -158,7 +159,7 @@ namespace MonitorBalanca.WinForms.Forms
 
             if (balanca == null)
             {
-                System.Windows.Forms.MessageBox.Show("Balança não encontrada.", "Erro", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Balança não encontrada.", "Erro", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
 
@@ -192,7 +193,7 @@ namespace MonitorBalanca.WinForms.Forms
 
             if (string.IsNullOrWhiteSpace(codigoAssociacao))
             {
-                System.Windows.Forms.MessageBox.Show("Selecione uma balança para editar.", "Aviso", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                MessageBox.Show("Selecione uma balança para editar.", "Aviso", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
 
@@ -204,18 +205,13 @@ namespace MonitorBalanca.WinForms.Forms
 
         private async Task<bool> AtivarDesativarScale(string codigoAssociacao)
         {
-            var sucesso = false;
-            try
+            await using var asyncScope = _serviceProvider.CreateAsyncScope();
+            var useCase = asyncScope.ServiceProvider.GetRequiredService<IGerenciarBalancaUseCase>();
+            var sucesso = await useCase.ToggleActiveScaleAsync(codigoAssociacao);
+            if (!sucesso)
             {
-                await using var asyncScope = _serviceProvider.CreateAsyncScope();
-                var useCase = asyncScope.ServiceProvider.GetRequiredService<IGerenciarBalancaUseCase>();
-                sucesso = await useCase.ToggleActiveScaleAsync(codigoAssociacao);
-                if (!sucesso)
-                {
-                    System.Windows.Forms.MessageBox.Show("Falha ao salvar a balança. Verifique os dados e tente novamente.", "Erro", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                }
+                MessageBox.Show("Falha ao salvar a balança. Verifique os dados e tente novamente.", "Erro", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
-            catch (Exception _) { throw; }
             return sucesso;
         }
     }

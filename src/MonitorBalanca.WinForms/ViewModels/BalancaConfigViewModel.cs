@@ -38,11 +38,11 @@ public class ConfigViewModel
         return new ConfigViewModel
         {
             Modelo = (int)scaleConfiguration.Modelo,
-            TaxaDeTransmissao = (int)scaleConfiguration.TaxaDeTransmissao,
+            TaxaDeTransmissao = scaleConfiguration.TaxaDeTransmissao,
             Paridade = (int)scaleConfiguration.Paridade,
             ControleDeFluxo = (int)scaleConfiguration.ControleDeFluxo,
             BitsParada = (int)scaleConfiguration.BitsParada,
-            BitsDeDados = (int)scaleConfiguration.BitsDeDados,
+            BitsDeDados = scaleConfiguration.BitsDeDados,
             PortaSerial = scaleConfiguration.PortaSerial
         };
     }

@@ -13,7 +13,8 @@ internal sealed class UpdaterCoordinator : IUpdaterCoordinator
     private readonly UpdaterOptions _opt;
     public UpdaterCoordinator(IUpdateCenterApi api, IOptions<UpdaterOptions> opt, ILogger<UpdaterCoordinator> log)
     {
-        this._api = api; this._opt = opt.Value;
+        _api = api;
+        _opt = opt.Value;
     }
     public async Task<UpdateManifest?> FetchForMonitorBalancaAsync(CancellationToken ct)
     {
