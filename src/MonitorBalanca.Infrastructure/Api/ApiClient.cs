@@ -39,16 +39,7 @@ namespace MonitorBalanca.Infrastructure.Api
         public async Task<T?> GetAsync<T>(string url)
         {
             var responseContent = await SendRequestAsync(HttpMethod.Get, url);
-
-            if (responseContent is null)
-                return default;
-
-            var response = JsonSerializer.Deserialize<ApiRequest>(responseContent);
-
-            if (string.IsNullOrEmpty(response?.Payload))
-                return default;
-         
-            return DeserializeResponse<T>(response!.Payload);
+            return DeserializeResponse<T>(Payload(responseContent));
         }
 
         public async Task<ApiRequest?> PostAsync(string url, object data)
